@@ -1,0 +1,4 @@
+public class MissionSetUserModel : Model<MissionSetUserModel> {
+    public bool completed;
+    public bool rewardCollected;
+}

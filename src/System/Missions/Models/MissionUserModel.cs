@@ -1,0 +1,4 @@
+public class MissionUserModel : Model<MissionUserModel>
+{
+	public bool completed = false;
+}

@@ -1,0 +1,8 @@
+public class Tile {
+
+	public TileType type;
+
+	public Tile () {
+
+	}
+}
