@@ -4,7 +4,7 @@ using Hexario.DataStructure;
 
 public static class SearchNodeAlgorithm
 {
-    public static IEnumerable<T> FindPath<T>(T startNode, T endNode, HeuristicType heuristicType = HeuristicType.Euclidean) where T : SearchNode<T>
+    public static IEnumerable<T> FindPath<T>(this T startNode, T endNode, HeuristicType heuristicType = HeuristicType.Euclidean) where T : SearchNode<T>
     {
         return FindPath(new SearchNodeAlgorithmModel<T>(startNode, endNode, heuristicType));
     }

@@ -304,7 +304,7 @@ namespace Gamelogic.Grids.Hexario
 
 			if (applyTrailPoint)
 			{
-				if (model == null || model.type == TileModel.Type.EnemyTrail)
+				if (model == null || model.type == TileType.EnemyTrail)
 				{
 					ApplyTrailPoint(point);
 				}

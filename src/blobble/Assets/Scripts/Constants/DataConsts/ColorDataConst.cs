@@ -137,7 +137,7 @@ public static class ColorDataConst {
 		{ ColorType.Black, new Color(35f / 255f, 35f / 255f, 35f / 255f, 1f) },
 	};
 
-	public static Color ColorForType(ColorType colorType) {
+	public static Color ColorForType(this ColorType colorType) {
 		return data[colorType];
 	}
 }

@@ -1,0 +1,7 @@
+public enum ControlType
+{
+    Classical,
+    TouchPoint,
+    LeftJoystick,
+    RightJoystick
+}

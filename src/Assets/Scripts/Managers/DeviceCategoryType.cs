@@ -1,0 +1,6 @@
+public enum DeviceCategoryType
+{
+    LowEnd,
+    MidRange,
+    HighEnd
+}

@@ -1,0 +1,5 @@
+public enum DeviceQualityType
+{
+    Good,
+    Awesome
+}

@@ -1,0 +1,5 @@
+public enum MissionId {
+    Id1,
+    Id2,
+    Id3
+}

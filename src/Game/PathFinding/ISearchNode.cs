@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ISearchNode
+{
+    Vector2 coordinate { get; }
+}

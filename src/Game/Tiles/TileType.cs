@@ -1,0 +1,6 @@
+public enum TileType
+{
+    Normal,
+    Edge,
+    EnemyTrail
+}

@@ -1,0 +1,6 @@
+public enum GraphNodeState {
+    Undefine,
+    Inside,
+    Edge,
+    Outside
+}

@@ -1,0 +1,5 @@
+public interface IHeuristicStrategy {
+    HeuristicType heuristicType { get; }
+
+    float Distance(ISearchNode currNode, ISearchNode endNode);
+}

@@ -1,0 +1,7 @@
+public enum AIAttackType
+{
+    Aggressive,
+    Normal,
+    Timid,
+    Build
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate bool ValidPositionDelegate(Vector3 position);

@@ -1,0 +1,7 @@
+// Replacement for SRDebugger: the in-game debug console, which has nothing to show here.
+public static class SRDebug
+{
+    public static void Init()
+    {
+    }
+}
