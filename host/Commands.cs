@@ -12,6 +12,9 @@ public static class Commands
 {
     static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
+    // In the background the player loop stands still.
+    public static bool paused;
+
     public static string Run(string line)
     {
         var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -38,12 +41,15 @@ public static class Commands
                     PaperPlaneTools.Alert.Press(words[1]);
                     return Frames(2);
                 case "wait":
-                    PlayerLoop.Run(Float(words[1]));
+                    if (paused) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(Float(words[1])));
+                    else PlayerLoop.Run(Float(words[1]));
                     return string.Empty;
                 case "pause":
                     Application.Pause(true);
-                    return Frames(1);
+                    paused = true;
+                    return string.Empty;
                 case "resume":
+                    paused = false;
                     Application.Pause(false);
                     return Frames(2);
                 case "screen": return Screen();
@@ -70,10 +76,15 @@ public static class Commands
 
     static Component Find(string typeName)
     {
+        var slash = typeName.IndexOf('/');
+        var owner = slash < 0 ? null : typeName.Substring(0, slash);
+        typeName = typeName.Substring(slash + 1);
         var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
             ?? throw new ArgumentException("no type " + typeName);
-        var found = Object.FindObjectsOfType(type).OfType<Component>()
-            .FirstOrDefault(c => c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled));
+        var found = owner == null
+            ? Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled))
+            : Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+                .SelectMany(t => t.gameObject.GetComponentsInChildren(type, true)).FirstOrDefault(c => c.name == owner);
         return found ?? throw new ArgumentException("no active " + typeName);
     }
 
@@ -96,7 +107,8 @@ public static class Commands
         if (type == typeof(string)) return arg;
         if (type.IsEnum) return Enum.Parse(type, arg);
         if (typeof(Object).IsAssignableFrom(type))
-            return component.GetType().GetField(arg, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(component);
+            return component.GetType().GetField(arg, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(component)
+                ?? component.transform.Find(arg).gameObject.GetComponent(type);
         return Convert.ChangeType(arg, type, Invariant);
     }
 
@@ -123,9 +135,15 @@ public static class Commands
             text.Append(Path(t.transform)).Append(": ").Append(t.text).Append('\n');
         foreach (var t in Object.FindObjectsOfType<TextMesh>().Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)))
             text.Append(Path(t.transform)).Append(": ").Append(t.text).Append('\n');
+        foreach (var g in Object.FindObjectsOfType<GachaController>())
+            text.Append("gacha: ").Append(string.Join(", ", g.ballPool.GetComponentsInChildren<GachaBall>().Select(b => b.type))).Append(g.claimReady ? "; claim ready" : "")
+                .Append(string.Concat(g.ballDispenser.GetComponentsInChildren<GachaBall>().Select(b => "; claimed " + b.type + " (" + b.coins + " coins)"))).Append('\n');
         if (PaperPlaneTools.Alert.Current != null)
             text.Append("dialog: ").Append(PaperPlaneTools.Alert.Current).Append('\n');
         text.Append("state: ").Append(State()).Append('\n');
+        if (GameManager.Instance.isPlaying)
+            foreach (var m in Object.FindObjectsOfType<MinimapController>())
+                text.Append("minimap: ").Append(m.player.GetComponent<RectTransform>().anchoredPosition).Append('\n');
         return text.ToString();
     }
 

@@ -23,8 +23,10 @@ public static class Game
     public static void Start(string dataDir, int? seed, string scene = null)
     {
         Object.DestroyAll();
+        Commands.paused = false;
         Directory.CreateDirectory(dataDir);
         Application.persistentDataPath = Path.GetFullPath(dataDir);
+        Screen.SetResolution(1080, 1920, true);
         Application.streamingAssetsPath = "jar:file://" + Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "names.zip") + "!/assets";
         Resources.root = Path.Combine(AppContext.BaseDirectory, "Resources");
         if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
@@ -35,6 +37,7 @@ public static class Game
         else
             new GameObject("Startup").AddComponent<StartupController>();
         PlayerLoop.Run(0.5f);
+        PlayerLoop.Frame();
     }
 
     static GameObject Node(string name, Transform parent, bool active = true)
@@ -186,11 +189,11 @@ public static class Game
         var mapController = map.AddComponent<MapController>();
         mapController.playerPoolController = players;
         players.mapController = mapController;
-        mapController.mapEdgesController = Add<MapEdgesController>(map.transform, "Edges");
+        mapController.mapEdgesController = Add<MapEdgesController>(root.transform, "Edges");
         mapController.mapEdgesController.mapEdgePrefab = edge;
         mapController.mapCameraController = Add<MapCameraController>(root.transform, "Map Camera");
         mapController.mapCameraController.gameObject.AddComponent<Camera>().orthographic = true;
-        var pills = Add<PillPoolController>(map.transform, "Pills");
+        var pills = Add<PillPoolController>(root.transform, "Pills");
         pills.mapController = mapController;
         pills.pillPrefabs = new[] { pill.gameObject, scorePill.gameObject };
 
@@ -219,11 +222,12 @@ public static class Game
         Wire(minimap);
         mapController.minimapController = minimap;
 
-        var gacha = BuildGacha(panels["bonus"].transform);
+        var gacha = BuildGacha(root.transform);
         ui.gachaController = gacha;
 
         Wire(ui, field =>
         {
+            if (field.StartsWith("continue") && ui.continuePanel != null) return ui.continuePanel.transform;
             if (field.StartsWith("player") || field.StartsWith("leader") || field.StartsWith("continue")) return ui.gamePlay.transform;
             if (field.StartsWith("gameOver") || field.StartsWith("last") || field.StartsWith("best") || field.StartsWith("end")) return ui.gameOver.transform;
             if (field.StartsWith("bonus")) return panels["bonus"].transform;
@@ -231,9 +235,10 @@ public static class Game
         });
         ui.continuePanel.SetActive(false);
         ui.playerHalo.gameObject.SetActive(false);
+        for (var i = 0; i < ui.missionsNumber.Length; i++) ui.missionsNumber[i].text = (i + 1).ToString();
         ui.mainmenuNameField.gameObject.name = "mainmenuNameField";
 
-        var buttons = Ui("ButtonPanel", ui.main.transform).AddComponent<ButtonPanelController>();
+        var buttons = Ui("ButtonPanel", canvas.transform).AddComponent<ButtonPanelController>();
         buttons.buttonPanel = Ui("buttonPanel", buttons.transform).AddComponent<Panel>();
         Wire(buttons);
 
@@ -250,12 +255,13 @@ public static class Game
             return swatch.AddComponent<Image>();
         }).ToArray();
         var skinItem = Ui("SkinItem", Prefabs).AddComponent<SkinListItem>();
-        Wire(skinItem);
         skinItem.customizationController = skins;
+        Wire(skinItem);
         skins.skinPrefab = skinItem.gameObject;
         var baseItem = Ui("BaseItem", Prefabs).AddComponent<BaseListItem>();
-        Wire(baseItem);
         baseItem.customizationController = skins;
+        Wire(baseItem);
+        baseItem.basePriceText.transform.SetParent(baseItem.basePriceTag.transform, false);
         skins.basePrefab = baseItem.gameObject;
         Wire(skins);
         var defaultSkin = Ui("DefaultSkin", skins.transform).AddComponent<DefaultSkin>();

@@ -1,7 +1,8 @@
-// Replacement for SRDebugger: the in-game debug console, which has nothing to show here.
+// Replacement for SRDebugger: the in-game debug console, started (printed).
 public static class SRDebug
 {
     public static void Init()
     {
+        System.Console.WriteLine("SRDebug.Init");
     }
 }

@@ -27,15 +27,13 @@ public class HeadController : MonoBehaviour {
 		col.enabled = true;
 	}
 
-	void Update() { if (playerController.isMainPlayer && transform.position.x > 1520 && transform.position.x < 1530) foreach (var e in playerController.mapController.mapEdgesController.GetComponentsInChildren<MapEdge>(true)) System.Console.WriteLine("DBGEDGE " + e + " " + e.transform.lossyScale + " " + e.gameObject.activeInHierarchy + " " + (e==null) + " col=" + e.GetComponent<EdgeCollider2D>().enabled + " " + e.GetComponent<EdgeCollider2D>().points[0]+ " me " + col.enabled + " " + circleCollider.radius + " " + transform.lossyScale); }
-
 	public void Terminate() {
 		StopAllCoroutines();
 		rb.velocity = Vector2.zero;
 		col.enabled = false;
 	}
 
-	// The point just outside the collider towards direction, so a ray cast from there misses this head
+	// Just outside the collider, so a ray cast from there misses this head
 	public Vector2 OutsideAt(Vector2 direction) {
 		return (Vector2)transform.position + direction.normalized * circleCollider.radius * 1.1f;
 	}
@@ -51,7 +49,6 @@ public class HeadController : MonoBehaviour {
 			return;
 		}
 
-		System.Console.WriteLine("DBG " + this + " -> " + other.name + " " + other.tag + " at " + playerController.headPoint + " pos " + transform.position + " owner " + other.GetComponentInParent<PlayerController>() + " t=" + Time.time);
 		switch (other.tag) {
 		case "MapEdge":
 			playerController.Kill(PlayerStatusType.Dead_EdgeHit);
