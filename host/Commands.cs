@@ -26,7 +26,7 @@ public static class Commands
                 case "click": return Click(words[1], words.Length > 2 ? words[2] : null);
                 case "type": return Type(words[1], words.Length > 2 ? words[2] : string.Empty);
                 case "touch":
-                    InControl.TouchManager.SetTouch(new Vector2(Float(words[1]), Float(words[2])));
+                    InControl.TouchManager.SetTouch(new Vector2(Float(words[1]) * UnityEngine.Screen.width / 1080f, Float(words[2]) * UnityEngine.Screen.height / 1920f));
                     return Frames(2);
                 case "release":
                     InControl.TouchManager.ClearTouch();
