@@ -169,7 +169,7 @@ namespace UnityEngine
             {
                 if (!pair.Key.Live || !pair.Value.Live) continue;
                 Notify(pair.Key.gameObject, pair.Value);
-                if (pair.Key.Live && pair.Value.Live) Notify(pair.Value.gameObject, pair.Key);
+                Notify(pair.Value.gameObject, pair.Key);
             }
         }
 

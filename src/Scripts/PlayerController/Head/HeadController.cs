@@ -39,7 +39,7 @@ public class HeadController : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D other) {
-		if (!col.enabled || !GameManager.Instance.isPlaying)
+		if (!col.enabled)
 			return;
 
 		var pill = other.GetComponent<Pill>();
