@@ -8,10 +8,7 @@ public class MapRulesTests
 {
     static HashSet<PointyHexPoint> Within(int steps)
     {
-        var points = new HashSet<PointyHexPoint> { PointyHexPoint.Zero };
-        for (var i = 0; i < steps; i++)
-            points.UnionWith(points.SelectMany(p => p.GetNeighbors()).ToList());
-        return points;
+        return new HashSet<PointyHexPoint>(PointyHexPoint.Zero.GetHomeBase(steps));
     }
 
     [Fact]

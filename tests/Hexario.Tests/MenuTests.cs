@@ -15,27 +15,6 @@ public class MenuTests
     static RootController Ui => Object.FindObjectOfType<RootController>();
     static CustomizationController Skins => Object.FindObjectOfType<CustomizationController>();
 
-    static string Printed(params string[] commands)
-    {
-        var console = Console.Out;
-        var printed = new StringWriter();
-        Console.SetOut(printed);
-        try
-        {
-            var answer = Session.Run(commands);
-            return printed + answer;
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-    }
-
-    static int Count(string text, string part)
-    {
-        return text.Split(part).Length - 1;
-    }
-
     static void OpenCustomization()
     {
         Session.Run("click skins/Panel.Show true", "click CustomizationController.Load");
@@ -176,7 +155,7 @@ public class MenuTests
         Session.Start();
         OpenCustomization();
 
-        Assert.Contains("Give us a 5-star review", Printed("click " + Angry + "/SkinListItem.Select"));
+        Assert.Contains("Give us a 5-star review", Session.Printed("click " + Angry + "/SkinListItem.Select"));
         Assert.Equal(SpriteManager.DEFAULT_SKIN_NAME, Model.skinName);
         Session.Run("alert negative", "click " + Angry + "/SkinListItem.Select");
         Assert.Equal(Angry, Model.skinName);
@@ -228,7 +207,7 @@ public class MenuTests
     {
         Session.Start();
 
-        var output = Printed("click RootController.Facebook", "click RootController.Instagram", "click RootController.Twitter",
+        var output = Session.Printed("click RootController.Facebook", "click RootController.Instagram", "click RootController.Twitter",
             "click RootController.Youtube", "click RootController.Review", "screen");
 
         Assert.Contains("Application.OpenURL: http://www.facebook.com/examplegamepage\n", output);
@@ -251,9 +230,9 @@ public class MenuTests
         Assert.True(Ui.optionsCoinsTwitter.activeSelf);
 
         Session.Start(data);
-        var output = Printed("click RootController.Facebook", "click RootController.Twitter", "screen");
+        var output = Session.Printed("click RootController.Facebook", "click RootController.Twitter", "screen");
 
-        Assert.Equal(2, Count(output, "Application.OpenURL: "));
+        Assert.Equal(2, Session.Count(output, "Application.OpenURL: "));
         Assert.Contains("main/mainCoinsText: 350\n", output);
         Assert.False(Ui.optionsCoinsFacebook.activeSelf);
         Assert.False(Ui.optionsCoinsTwitter.activeSelf);
@@ -267,14 +246,14 @@ public class MenuTests
         Model.bestScore = 42;
         var image = Path.Combine(Application.persistentDataPath, "shareimage.png");
 
-        var output = Printed("click RootController.Share", "click RootController.ShareStats", "click RootController.ShareAvatar",
+        var output = Session.Printed("click RootController.Share", "click RootController.ShareStats", "click RootController.ShareAvatar",
             "click RootController.ShareMap", "wait 0.5");
 
         Assert.Contains("\"I can't stop playing #hexario! http://hexario.example/play\")", output);
         Assert.Contains("\"I've wasted 1.5 minutes playing #hexario! http://hexario.example/play\")", output);
-        Assert.Equal(2, Count(output, "\"I'm addicted to #hexario! I challenge you to beat my high score of 42. http://hexario.example/play\")"));
-        Assert.Equal(4, Count(output, "android.net.Uri.parse(\"file://" + image + "\")"));
-        Assert.Equal(4, Count(output, "currentActivity.startActivity(android.content.Intent.createChooser())"));
+        Assert.Equal(2, Session.Count(output, "\"I'm addicted to #hexario! I challenge you to beat my high score of 42. http://hexario.example/play\")"));
+        Assert.Equal(4, Session.Count(output, "android.net.Uri.parse(\"file://" + image + "\")"));
+        Assert.Equal(4, Session.Count(output, "currentActivity.startActivity(android.content.Intent.createChooser())"));
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(image).Take(4));
     }
 
@@ -283,7 +262,7 @@ public class MenuTests
     {
         Session.Start();
 
-        var output = Printed("click RootController.ReadNews", "click news/Panel.Show true", "click Article.OpenURL", "screen");
+        var output = Session.Printed("click RootController.ReadNews", "click news/Panel.Show true", "click Article.OpenURL", "screen");
 
         Assert.Equal(ConfigManager.Instance.GetLatestNewsDate(), GameModel.Load().lastNewsRead);
         Assert.Contains("news/Article/titleTM: Welcome to Hexar.io\n", output);
@@ -309,7 +288,7 @@ public class MenuTests
 
         Assert.Equal(0, skinRoot.childCount);
         Assert.Contains("dialog: Alert: Exit Hexar.io? |", Session.Run("key Escape", "screen"));
-        var output = Printed("alert positive");
+        var output = Session.Printed("alert positive");
         Assert.Contains("Notification scheduled: ", output);
         Assert.Contains("Application.Quit\n", output);
         Assert.True(Application.quitRequested);

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Assets.SimpleAndroidNotifications;
 using Newtonsoft.Json.Linq;
 using PaperPlaneTools;
@@ -16,26 +14,6 @@ public class ServiceTests
 
     static GameModel Model { get { return GameManager.Instance.model; } }
 
-    // What the commands answer plus what the game and its stand-ins print meanwhile.
-    static string Printed(Action action, params string[] commands)
-    {
-        var (stdout, stderr) = (Console.Out, Console.Error);
-        var printed = new StringWriter();
-        Console.SetOut(printed);
-        Console.SetError(printed);
-        try
-        {
-            action?.Invoke();
-            var answers = Run(commands);
-            return printed + answers;
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-            Console.SetError(stderr);
-        }
-    }
-
     static string Run(params string[] commands)
     {
         return Session.Run(commands.SelectMany(c => c.Split('\n')).ToArray());
@@ -45,16 +23,6 @@ public class ServiceTests
     static void Until(Func<bool> done)
     {
         for (var i = 0; i < 50 && !done(); i++) Run("wait 0.1");
-    }
-
-    static string Printed(params string[] commands)
-    {
-        return Printed(null, commands);
-    }
-
-    static int Count(string text, string part)
-    {
-        return Regex.Matches(text, Regex.Escape(part)).Count;
     }
 
     static Product Paid(IAPType iap)
@@ -68,7 +36,7 @@ public class ServiceTests
     [Fact]
     public void StartupInitializesServicesAndLoadsRoot()
     {
-        var printed = Printed(() => Session.Start(), "screen");
+        var printed = Session.Printed(() => Session.Start(), "screen");
 
         Assert.True(Facebook.Unity.FB.IsInitialized);
         Assert.Contains("FB.ActivateApp\nSRDebug.Init\n", printed.Replace("\r", ""));
@@ -133,14 +101,14 @@ public class ServiceTests
         Assert.All(Enum.GetValues(typeof(IAPType)).Cast<IAPType>(), iap => Assert.True(shop.IsProductAvailable(iap)));
         Assert.Equal("$1.99", shop.GetProductPrice(IAPType.Coins2));
 
-        var printed = Printed("click ShopManager.BuyProductID Coins2", "click ShopManager.RestorePurchases", "wait 0.1");
+        var printed = Session.Printed("click ShopManager.BuyProductID Coins2", "click ShopManager.RestorePurchases", "wait 0.1");
         Assert.Contains("OnPurchaseFailed: FAIL. Product: 'com.bririvex.hexario.google.coins2'", printed);
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform.", printed);
         Assert.Equal(250, Model.coins);
         Assert.False(Model.disableAds);
 
         var result = PurchaseProcessingResult.Pending;
-        printed = Printed(() => result = shop.ProcessPurchase(new PurchaseEventArgs(Paid(IAPType.Coins2))), "wait 0.5");
+        printed = Session.Printed(() => result = shop.ProcessPurchase(new PurchaseEventArgs(Paid(IAPType.Coins2))), "wait 0.5");
         Assert.Equal(PurchaseProcessingResult.Complete, result);
         Assert.Equal(250 + 12500, Model.coins);
         Assert.True(Model.disableAds);
@@ -155,7 +123,7 @@ public class ServiceTests
     {
         Session.Start();
         Model.gamesCompleted = 2;
-        var printed = Printed(() => { Run("click RootController.Play", "wait 0.2", QuitRound); Until(() => Model.gamesCompleted == 3); });
+        var printed = Session.Printed(() => { Run("click RootController.Play", "wait 0.2", QuitRound); Until(() => Model.gamesCompleted == 3); });
         Assert.Matches("Ads: banner show banner\n(.|\n)*Ads: banner hide\n(.|\n)*Ads: show video\n", printed.Replace("\r", ""));
 
         var coins = Model.coins;
@@ -166,11 +134,11 @@ public class ServiceTests
 
         Run("click RootController.Play", "wait 0.2");
         GameManager.OnTerminatePause();
-        printed = Printed(() => { Run("click RootController.TerminateContinueWithVideo", QuitRound); Until(() => Model.gamesCompleted == 4); });
+        printed = Session.Printed(() => { Run("click RootController.TerminateContinueWithVideo", QuitRound); Until(() => Model.gamesCompleted == 4); });
         Assert.Contains("RewardedVideo {Event=EndContinue, Result=Finished}", printed);
         Assert.False(GameManager.Instance.showContinueVideo);
 
-        printed = Printed("click RootController.PlayBigger", "wait 0.2");
+        printed = Session.Printed("click RootController.PlayBigger", "wait 0.2");
         Assert.Contains("RewardedVideo {Event=StartBigger, Result=Finished}", printed);
         Assert.True(GameManager.Instance.isPlaying);
         Assert.True(Object.FindObjectOfType<PlayerPoolController>().mainPlayer.blocks >= 37);
@@ -202,7 +170,7 @@ public class ServiceTests
         var screen = Run("screen");
         Assert.Contains("dialog: Alert: Enjoying Hexar.io?", screen);
 
-        Assert.Contains("Application.OpenURL: market://details?id=com.example.hexario", Printed("alert positive"));
+        Assert.Contains("Application.OpenURL: market://details?id=com.example.hexario", Session.Printed("alert positive"));
         Assert.True(Model.didShowRatingPopup);
     }
 
@@ -233,7 +201,7 @@ public class ServiceTests
         Session.Start();
         var shop = ShopManager.Instance;
 
-        Printed(() => shop.ProcessPurchase(new PurchaseEventArgs(Paid(IAPType.Gems1))), "wait 0.1");
+        Session.Printed(() => shop.ProcessPurchase(new PurchaseEventArgs(Paid(IAPType.Gems1))), "wait 0.1");
         Assert.Equal(100, Model.gems);
         Assert.Contains("Here are your 100 gems!", Alert.Current.ToString());
         Assert.False(Model.disableAds);
@@ -253,12 +221,12 @@ public class ServiceTests
         var ads = AdsManager.Instance;
 
         Model.gamesCompleted = 4;
-        Assert.DoesNotContain("Ads: show", Printed(ads.AttemptInterstitial));
+        Assert.DoesNotContain("Ads: show", Session.Printed(ads.AttemptInterstitial));
         Model.gamesCompleted = 6;
-        Assert.Contains("Ads: show video", Printed(ads.AttemptInterstitial));
+        Assert.Contains("Ads: show video", Session.Printed(ads.AttemptInterstitial));
 
         Model.disableAds = true;
-        Assert.DoesNotContain("Ads:", Printed(() => { ads.ShowBanner(); ads.AttemptInterstitial(); }));
+        Assert.DoesNotContain("Ads:", Session.Printed(() => { ads.ShowBanner(); ads.AttemptInterstitial(); }));
     }
 
     [Fact]
@@ -267,7 +235,7 @@ public class ServiceTests
         Session.Start();
         var rating = RatingManager.Instance;
 
-        var printed = Printed(() =>
+        var printed = Session.Printed(() =>
         {
             Model.didShowRatingPopup = true;
             Model.gamesCompleted = 20;
@@ -281,7 +249,7 @@ public class ServiceTests
         }, "wait 1.1");
         Assert.DoesNotContain("Enjoying Hexar.io?", printed);
 
-        printed = Printed(() =>
+        printed = Session.Printed(() =>
         {
             foreach (var games in new[] { 20, 40, 80 })
             {
@@ -289,7 +257,7 @@ public class ServiceTests
                 rating.CheckForRating();
             }
         }, "wait 1.1");
-        Assert.Equal(3, Count(printed, "Alert: Enjoying Hexar.io?"));
+        Assert.Equal(3, Session.Count(printed, "Alert: Enjoying Hexar.io?"));
     }
 
     [Fact]
@@ -334,7 +302,7 @@ public class ServiceTests
 
         refuse();
         Assert.StartsWith("Alert: Warning | Hexar.io needs permission", Alert.Current.ToString());
-        Assert.Contains("NoodlePermissionGranter.OpenAppDetails", Printed("alert positive"));
+        Assert.Contains("NoodlePermissionGranter.OpenAppDetails", Session.Printed("alert positive"));
         Assert.False(GameModel.Load().permissionData[storage]);
     }
 }

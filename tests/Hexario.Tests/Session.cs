@@ -31,6 +31,36 @@ public static class Session
         return string.Concat(commands.Select(Commands.Run));
     }
 
+    // What the commands answer plus what the game and its stand-ins print meanwhile.
+    public static string Printed(Action action, params string[] commands)
+    {
+        var (stdout, stderr) = (Console.Out, Console.Error);
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        Console.SetError(printed);
+        try
+        {
+            action?.Invoke();
+            var answers = Run(commands.SelectMany(c => c.Split('\n')).ToArray());
+            return printed + answers;
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+            Console.SetError(stderr);
+        }
+    }
+
+    public static string Printed(params string[] commands)
+    {
+        return Printed(null, commands);
+    }
+
+    public static int Count(string text, string part)
+    {
+        return text.Split(part).Length - 1;
+    }
+
     static void ForgetStatics()
     {
         foreach (var field in typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition && !t.FullName.Contains('<'))
