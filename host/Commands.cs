@@ -129,12 +129,13 @@ public static class Commands
     static string Screen()
     {
         var text = new StringBuilder();
-        foreach (var t in Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy && t.enabled && !string.IsNullOrEmpty(t.text)))
-            text.Append(Path(t.transform)).Append(": ").Append(t.text).Append('\n');
-        foreach (var t in Object.FindObjectsOfType<InputField>().Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)))
-            text.Append(Path(t.transform)).Append(": ").Append(t.text).Append('\n');
-        foreach (var t in Object.FindObjectsOfType<TextMesh>().Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)))
-            text.Append(Path(t.transform)).Append(": ").Append(t.text).Append('\n');
+        void Shown(Component c, string s)
+        {
+            if (c.gameObject.activeInHierarchy && !string.IsNullOrEmpty(s)) text.Append(Path(c.transform)).Append(": ").Append(s).Append('\n');
+        }
+        foreach (var t in Object.FindObjectsOfType<Text>().Where(t => t.enabled)) Shown(t, t.text);
+        foreach (var t in Object.FindObjectsOfType<InputField>()) Shown(t, t.text);
+        foreach (var t in Object.FindObjectsOfType<TextMesh>()) Shown(t, t.text);
         foreach (var g in Object.FindObjectsOfType<GachaController>())
             text.Append("gacha: ").Append(string.Join(", ", g.ballPool.GetComponentsInChildren<GachaBall>().Select(b => b.type))).Append(g.claimReady ? "; claim ready" : "")
                 .Append(string.Concat(g.ballDispenser.GetComponentsInChildren<GachaBall>().Select(b => "; claimed " + b.type + " (" + b.coins + " coins)"))).Append('\n');
