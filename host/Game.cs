@@ -159,7 +159,7 @@ public static class Game
         var ai = Player<AIPlayerController, AIInputController>("AI", Prefabs);
         ai.AddComponent<AIFSM>();
         var aiInput = ai.GetComponent<AIInputController>();
-        aiInput.updatePerSecond = 5;
+        aiInput.updatePerSecond = 60;
         aiInput.pathScaleMin = 20;
         aiInput.pathScaleMax = 40;
         aiInput.targetDelta = 25;
@@ -229,7 +229,7 @@ public static class Game
         {
             if (field.StartsWith("continue") && ui.continuePanel != null) return ui.continuePanel.transform;
             if (field.StartsWith("player") || field.StartsWith("leader") || field.StartsWith("continue")) return ui.gamePlay.transform;
-            if (field.StartsWith("gameOver") || field.StartsWith("last") || field.StartsWith("best") || field.StartsWith("end")) return ui.gameOver.transform;
+            if (field.StartsWith("gameOver", StringComparison.OrdinalIgnoreCase) || field.StartsWith("last") || field.StartsWith("best") || field.StartsWith("end")) return ui.gameOver.transform;
             if (field.StartsWith("bonus")) return panels["bonus"].transform;
             return ui.main.transform;
         });
@@ -241,6 +241,7 @@ public static class Game
         var buttons = Ui("ButtonPanel", canvas.transform).AddComponent<ButtonPanelController>();
         buttons.buttonPanel = Ui("buttonPanel", buttons.transform).AddComponent<Panel>();
         Wire(buttons);
+        buttons.buttonPanel.gameObject.SetActive(false);
 
         var article = Ui("Article", panels["news"].transform).AddComponent<Article>();
         Wire(article);

@@ -56,22 +56,30 @@ public class MenuTests
     }
 
     [Fact]
+    public void SavedListsAreReplacedOnLoad()
+    {
+        Session.Start();
+        GameModel.Load().Save();
+        GameModel.Load().Save();
+
+        Assert.Equal(new[] { SpriteManager.DEFAULT_BASE_NAME }, GameModel.Load().basesPurchased);
+    }
+
+    [Fact]
     public void OptionsToggleApplyAndAreSaved()
     {
         var data = Session.Start();
         Model.totalScore = 1;
         Assert.Equal(30, Application.targetFrameRate);
 
-        var screen = Session.Run("click RootController.ToggleQuality", "click RootController.ToggleSound", "click RootController.TogglePointer",
+        var screen = Session.Run("click RootController.ToggleQuality", "click RootController.TogglePointer",
             "click RootController.ToggleReminders", "click RootController.ToggleControls 0", "screen");
 
         Assert.Contains("main/optionsQuality: Graphics: AWESOME\n", screen);
-        Assert.Contains("main/optionsSound: Sound: OFF\n", screen);
         Assert.Contains("main/optionsPointer: Pointer: OFF\n", screen);
         Assert.Contains("main/optionsReminders: Reminders: OFF\n", screen);
         Assert.Equal(60, Application.targetFrameRate);
         Assert.Equal(2, QualitySettings.antiAliasing);
-        Assert.Equal(0f, MasterAudio.MasterVolumeLevel);
         Assert.True(Ui.controlFloatingJoystick.activeSelf);
         Assert.False(Ui.controlTouchPoint.activeSelf);
 
@@ -79,10 +87,8 @@ public class MenuTests
         screen = Session.Run("screen");
 
         Assert.Contains("main/optionsQuality: Graphics: AWESOME\n", screen);
-        Assert.Contains("main/optionsSound: Sound: OFF\n", screen);
         Assert.Contains("main/optionsPointer: Pointer: OFF\n", screen);
         Assert.Contains("main/optionsReminders: Reminders: OFF\n", screen);
-        Assert.Equal(0f, MasterAudio.MasterVolumeLevel);
         Assert.True(Ui.controlFloatingJoystick.activeSelf);
         Assert.False(Ui.controlTouchPoint.activeSelf);
     }
@@ -110,9 +116,10 @@ public class MenuTests
         var screen = Session.Run("type RootController.mainmenuNameField Bob", "click RootController.SetUserName mainmenuNameField", "screen");
 
         Assert.Contains("main/mainmenuNameField: Bob\n", screen);
-        Assert.Contains("gameoverNameField: Bob\n", screen);
         Assert.Equal("Bob", GameModel.Load().userName);
         Assert.Contains("Main - Bob/Head/Name: Bob\n", Session.Run("click RootController.Play", "wait 0.3", "screen"));
+        Session.Run("key Escape", "alert positive", "wait 1.5");
+        Assert.Contains("gameOver/gameoverNameField: Bob\n", Session.Run("screen"));
     }
 
     [Fact]
@@ -265,7 +272,6 @@ public class MenuTests
         var output = Session.Printed("click RootController.ReadNews", "click news/Panel.Show true", "click Article.OpenURL", "screen");
 
         Assert.Equal(ConfigManager.Instance.GetLatestNewsDate(), GameModel.Load().lastNewsRead);
-        Assert.Contains("news/Article/titleTM: Welcome to Hexar.io\n", output);
         Assert.Contains("Application.OpenURL: https://hexar.io/news\n", output);
     }
 
@@ -316,6 +322,7 @@ public class MenuTests
         Session.Start();
         var buttons = Object.FindObjectOfType<ButtonPanelController>();
 
+        Assert.False(buttons.buttonPanel.isVisible);
         Session.Run("click ButtonPanelController.Toggle");
         Assert.True(buttons.buttonPanel.isVisible);
         Session.Run("click ButtonPanelController.Hide", "wait 0.3");

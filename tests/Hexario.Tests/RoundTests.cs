@@ -132,13 +132,13 @@ public class RoundTests
         Assert.Contains(Pool.aiPlayers, ai => ai.GetComponent<PlayerFSM>().state == PlayerFSM.States.Outside && ai.trailController.col.enabled);
 
         var sensed = false;
-        for (var i = 0; i < 20 && !(sensed && Pool.aiPlayers.Any(ai => ai.blocks > 7)); i++)
+        for (var i = 0; i < 8 && !(sensed && Pool.aiPlayers.Count(ai => ai.blocks > 7) >= 3); i++)
         {
             Session.Run("wait 0.5");
             sensed |= Pool.aiPlayers.Any(ai => ai.GetComponent<AIFSM>().state.ToString().EndsWith("Avoid") || ai.GetComponent<AIFSM>().state.ToString().EndsWith("Attack"));
         }
         Assert.True(sensed);
-        Assert.Contains(Pool.aiPlayers, ai => ai.blocks > 7);
+        Assert.True(Pool.aiPlayers.Count(ai => ai.blocks > 7) >= 3);
     }
 
     static Vector2 TrailStart(PlayerController player)
@@ -180,6 +180,21 @@ public class RoundTests
         Session.Run("click RootController.Play");
         Pool.aiPlayers.First().head.transform.position = Main.headPosition;
         Assert.Contains("gameOver/gameOverMessage: You hit your head and died.\n", Session.Run("wait 1.3", "screen"));
+    }
+
+    [Fact]
+    public void AHeadInItsOwnTrailLivesAndIsNotCredited()
+    {
+        Play();
+        Session.Run("click RootController.ToggleControls 0", "move 0 1");
+        Place(Main, Home + PointyHexPoint.East * 3);
+        Session.Run("wait 0.5");
+        var (kills, score) = (Main.kills, Main.score);
+
+        Main.head.transform.position = TrailStart(Main);
+        Session.Run("wait 0.1");
+
+        Assert.Equal((kills, score, PlayerStatusType.Alive), (Main.kills, Main.score, Main.status));
     }
 
     [Fact]

@@ -14,10 +14,6 @@ public class HeadController : MonoBehaviour {
 		circleCollider = GetComponent<CircleCollider2D>();
 	}
 
-	public override string ToString() {
-		return "Head - " + playerController.gameObject.name;
-	}
-
 	public void Initiate() {
 		Initiate(playerController.initialPosition);
 	}
@@ -54,7 +50,9 @@ public class HeadController : MonoBehaviour {
 			playerController.Kill(PlayerStatusType.Dead_EdgeHit);
 			break;
 		case "Trail":
-			playerController.Kill(other.GetComponentInParent<PlayerController>(), PlayerStatusType.Dead_TrailHit);
+			var killer = other.GetComponentInParent<PlayerController>();
+			if (killer != playerController)
+				playerController.Kill(killer, PlayerStatusType.Dead_TrailHit);
 			break;
 		case "Head":
 			playerController.Kill(PlayerStatusType.Dead_HeadHit);
