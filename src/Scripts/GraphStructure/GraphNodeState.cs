@@ -1,6 +1,6 @@
 public enum GraphNodeState {
-    Undefine,
-    Inside,
-    Edge,
-    Outside
+	Undefine,
+	Inside,
+	Edge,
+	Outside
 }

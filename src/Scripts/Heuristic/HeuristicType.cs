@@ -1,4 +1,4 @@
 public enum HeuristicType {
-    Manhattan,
-    Euclidean
+	Manhattan,
+	Euclidean
 }

@@ -1,5 +1,5 @@
 public interface IHeuristicStrategy {
-    HeuristicType heuristicType { get; }
+	HeuristicType heuristicType { get; }
 
-    float Distance(ISearchNode currNode, ISearchNode endNode);
+	float Distance(ISearchNode currNode, ISearchNode endNode);
 }

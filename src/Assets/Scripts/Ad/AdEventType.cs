@@ -1,9 +1,9 @@
 public enum AdEventType {
-    Default,
-    StartBigger,
-    DailyTime,
-    DailyDouble,
-    EndDouble,
-    MissionDouble,
-    EndContinue
+	Default,
+	StartBigger,
+	DailyTime,
+	DailyDouble,
+	EndDouble,
+	MissionDouble,
+	EndContinue
 }

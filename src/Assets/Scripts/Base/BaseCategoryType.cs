@@ -1,4 +1,4 @@
 public enum BaseCategoryType {
-    Default,
-    Patterns
+	Default,
+	Patterns
 }

@@ -1,7 +1,7 @@
 public enum ControlType
 {
-    Classical,
-    TouchPoint,
-    LeftJoystick,
-    RightJoystick
+	Classical,
+	TouchPoint,
+	LeftJoystick,
+	RightJoystick
 }

@@ -1,6 +1,6 @@
 public enum DeviceCategoryType
 {
-    LowEnd,
-    MidRange,
-    HighEnd
+	LowEnd,
+	MidRange,
+	HighEnd
 }

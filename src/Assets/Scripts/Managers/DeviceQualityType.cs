@@ -1,5 +1,5 @@
 public enum DeviceQualityType
 {
-    Good,
-    Awesome
+	Good,
+	Awesome
 }

@@ -1,5 +1,5 @@
 public enum MissionId {
-    Id1,
-    Id2,
-    Id3
+	Id1,
+	Id2,
+	Id3
 }

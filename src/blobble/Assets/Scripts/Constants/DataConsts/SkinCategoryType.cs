@@ -1,10 +1,10 @@
 public enum SkinCategoryType {
-    Default,
-    Emoji,
-    Animals,
-    Symbols,
-    Sports,
-    Satire,
-    Memes,
-    Flags
+	Default,
+	Emoji,
+	Animals,
+	Symbols,
+	Sports,
+	Satire,
+	Memes,
+	Flags
 }
