@@ -29,7 +29,7 @@ namespace PathologicalGames
 
         public Transform Spawn(GameObject prefab)
         {
-            return Spawn(prefab, prefab.transform.position, prefab.transform.rotation, transform);
+            return Spawn(prefab, prefab.transform.position, prefab.transform.localRotation, transform);
         }
 
         public Transform Spawn(GameObject prefab, Vector3 position, Quaternion rotation)
@@ -59,7 +59,7 @@ namespace PathologicalGames
             {
                 instance.SetParent(parent);
                 instance.position = position;
-                instance.rotation = rotation;
+                instance.localRotation = rotation;
             }
 
             spawned.Add(instance);

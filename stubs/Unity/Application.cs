@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -66,11 +66,8 @@ namespace UnityEngine
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
 
-        public static void LogException(Exception exception) { LogException(exception, null); }
-
         public static void LogException(Exception exception, Object context)
         {
-            PlayerLoop.lastException = exception;
             Write("Exception: ", exception);
         }
 

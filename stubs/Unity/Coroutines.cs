@@ -26,7 +26,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -77,7 +77,7 @@ namespace UnityEngine
             {
                 t.SetParentQuiet(parent);
                 t.position = position;
-                t.rotation = rotation;
+                t.localRotation = rotation;
             }
             else if (parent != null)
             {
@@ -86,7 +86,6 @@ namespace UnityEngine
             else
             {
                 t.localPosition = source.transform.position;
-                t.localRotation = source.transform.rotation;
             }
             GameObject.Sync(root);
             return (Object)map[original];

@@ -15,10 +15,6 @@ namespace UnityEngine
         const double FrameSeconds = 1.0 / 60.0;
         const double MaxDelta = 1.0 / 3.0;
 
-        public static event Action onUpdate;
-
-        public static Exception lastException { get; internal set; }
-
         // Runs frames for that many seconds of real time, each frame advancing the clock by the real time since the last.
         public static void Run(float seconds)
         {
@@ -61,7 +57,6 @@ namespace UnityEngine
                 }
                 RunStarts();
                 CallAll("Update");
-                onUpdate?.Invoke();
                 foreach (var mb in behaviours.ToArray())
                 {
                     if (!mb.destroyed) mb.StepCoroutines();
@@ -122,16 +117,9 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        Menu = 319
+        H = 104,
+        S = 115
     }
 
     public static class Input

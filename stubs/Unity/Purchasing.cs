@@ -9,7 +9,7 @@ namespace UnityEngine.Purchasing
     public enum ProductType { Consumable, NonConsumable, Subscription }
     public enum PurchaseProcessingResult { Complete, Pending }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }
     public static class GooglePlay { public const string Name = "GooglePlay"; }
@@ -120,8 +120,6 @@ namespace UnityEngine.Purchasing
         internal readonly List<ProductDefinition> definitions = new List<ProductDefinition>();
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
-
-        public ConfigurationBuilder AddProduct(string id, ProductType type) { return AddProduct(id, type, null); }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {

@@ -12,29 +12,13 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
+        public Vector3 eulerAngles { get; set; }
+        public Vector3 localEulerAngles { get; set; }
 
         public Vector3 position
         {
             get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
             set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
-        }
-
-        public Quaternion rotation
-        {
-            get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
-            set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -44,8 +28,7 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 point)
         {
-            var scaled = Vector3.Scale(localScale, point);
-            var p = localPosition + (IsUnrotated ? scaled : localRotation * scaled);
+            var p = localPosition + Vector3.Scale(localScale, point);
             return parentT == null ? p : parentT.TransformPoint(p);
         }
 
@@ -53,11 +36,8 @@ namespace UnityEngine
         {
             var p = parentT == null ? point : parentT.InverseTransformPoint(point);
             p -= localPosition;
-            if (!IsUnrotated) p = Quaternion.Inverse(localRotation) * p;
             return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
         }
-
-        bool IsUnrotated { get { var q = localRotation; return q.x == 0f && q.y == 0f && q.z == 0f; } }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
@@ -83,13 +63,11 @@ namespace UnityEngine
         {
             if (ReferenceEquals(p, parentT)) return;
             var worldPosition = position;
-            var worldRotation = rotation;
             var worldScale = lossyScale;
             SetParentQuiet(p);
             if (worldPositionStays)
             {
                 position = worldPosition;
-                rotation = worldRotation;
                 var s = p == null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(Div(worldScale.x, s.x), Div(worldScale.y, s.y), Div(worldScale.z, s.z));
             }
