@@ -118,6 +118,11 @@ public class MapController : HexarioGridBehaviour<PointyHexPoint>
 
             previousDirection = currentDirection;
         }
+
+        if (!(edgePoints.First() - previousPoint).Equals(previousDirection))
+        {
+            yield return previousPoint;
+        }
     }
 
     private PointyHexPoint[] _mapEdgeControlPoints;

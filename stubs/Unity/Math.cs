@@ -166,6 +166,7 @@ namespace UnityEngine
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
     }
 
     public static class Random

@@ -63,6 +63,7 @@ public class MenuTests
         GameModel.Load().Save();
 
         Assert.Equal(new[] { SpriteManager.DEFAULT_BASE_NAME }, GameModel.Load().basesPurchased);
+        Assert.Equal(new[] { SpriteManager.DEFAULT_BASE_NAME }, GameModel.Load(new Newtonsoft.Json.Converters.StringEnumConverter()).basesPurchased);
     }
 
     [Fact]

@@ -87,6 +87,27 @@ public class MissionTests
     }
 
     [Fact]
+    public void ClaimingTheLastSetShowsAllCompleteAndRoundsStillPlay()
+    {
+        Session.Start();
+        for (var set = MissionFactory.GetCurrentMissionSet(); set.setId != MissionSetId.Set1014; set = MissionFactory.GetCurrentMissionSet())
+        {
+            foreach (var mission in set.missions) mission.ForceComplete();
+            set.Claim();
+        }
+        foreach (var mission in MissionFactory.GetCurrentMissionSet().missions) mission.ForceComplete();
+
+        var claimed = Session.Run("click RootController.ClaimMissionReward", "wait 0.1", "screen");
+        var root = Object.FindObjectOfType<RootController>();
+        Assert.DoesNotContain("error", claimed);
+        Assert.Contains("main/mainCoinsText: 450\n", claimed);
+        Assert.True(root.missionsComplete.activeSelf);
+
+        Assert.DoesNotContain("error", Session.Run("key Escape", "click RootController.Play", "wait 0.3", "key Escape", "alert positive", "wait 1.5"));
+        Assert.True(root.gameOver.isVisible);
+    }
+
+    [Fact]
     public void SkipMissionSpendsCoinsToCompleteItOrSaysThereAreTooFew()
     {
         Session.Start();
@@ -166,6 +187,7 @@ public class MissionTests
         Assert.Same(set, MissionFactory.GetCurrentMissionSet());
         Assert.Equal(set.reward, set.Claim());
         Assert.True(set.finished);
+        Assert.Equal(0, set.Claim());
         Assert.Same(MissionFactory.GetMissionSet(MissionSetId.Set2), MissionFactory.GetCurrentMissionSet());
     }
 

@@ -141,6 +141,34 @@ public class RoundTests
         Assert.True(Pool.aiPlayers.Count(ai => ai.blocks > 7) >= 3);
     }
 
+    [Fact]
+    public void AnAiOutsideAttacksTheNearerTrailOnlyWhenItIsNotItsOwn()
+    {
+        Play();
+        Main.speed = 0;
+        Session.Run("wait 1");
+        var outside = Pool.aiPlayers.Where(p => p.GetComponent<AIFSM>().state == AIFSM.States.Outside && p.trailController.col.enabled).Take(2).ToList();
+        var (ai, other) = (outside[0], outside[1]);
+        var fsm = ai.GetComponent<AIFSM>();
+        ai.attackType = AIAttackType.Aggressive;
+        var forward = (Vector2)ai.currentDirection.normalized;
+        var origin = ai.head.OutsideAt(forward);
+        var step = Map.worldPerHexUnit;
+        var across = new Vector2(-forward.y, forward.x) * 2;
+        var crossing = new[] { origin + forward * step + across, origin + forward * step - across };
+        Main.head.transform.position = origin + forward.Rotate(30) * 2 * step;
+        var update = typeof(AIFSM).GetMethod("Outside_Update", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        ((EdgeCollider2D)ai.trailController.col).points = crossing;
+        for (var i = 0; i < 10; i++) update.Invoke(fsm, null);
+        Assert.Equal(AIFSM.States.Outside, fsm.state);
+
+        ai.trailController.col.enabled = false;
+        ((EdgeCollider2D)other.trailController.col).points = crossing;
+        for (var i = 0; i < 10; i++) update.Invoke(fsm, null);
+        Assert.Equal(AIFSM.States.OutsideAttack, fsm.state);
+    }
+
     static Vector2 TrailStart(PlayerController player)
     {
         return ((EdgeCollider2D)player.trailController.col).points[0];
@@ -364,6 +392,11 @@ public class RoundTests
 
         Session.Run("click RootController.Play");
         Capture(Ring(Home, 6));
+        Model.gems = 10;
+        Place(Main, Corner);
+        Session.Run("wait 1.2");
+        Assert.True(root.continueGemButton.interactable);
+        Session.Run("click RootController.TerminateContinueWithGems", "wait 0.1");
         GameManager.Instance.numContinues = GameSettings.maxContinues;
         Place(Main, Corner);
         screen = Session.Run("wait 1.2", "screen");

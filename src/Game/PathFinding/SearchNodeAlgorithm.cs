@@ -74,6 +74,7 @@ public static class SearchNodeAlgorithm
                     forwardNode = backwardNode.fParent;
                 }
                 path = forwardNode.Trace(true).Concat(backwardNode.Trace(false));
+                break;
             }
         }
         return path;

@@ -107,10 +107,10 @@ public class HexGraph {
 		:this(new HashSet<PointyHexPoint>(points)) { }
 		
 	public HexGraph (HashSet<PointyHexPoint> points) {
+		this.edgePoints = points;
 		if (points.IsNullOrEmpty ()) {
 			return;
 		}
-		this.edgePoints = points;
 		PointyHexPointBoundingBox boundingBox = new PointyHexPointBoundingBox (points);
 		boundingBox.ProcessPoints(); 
 

@@ -15,7 +15,7 @@ public class EuclideanDistance : IHeuristicStrategy {
 			return -1;
 		}
 
-		return (endNode.coordinate - currNode.coordinate).sqrMagnitude;
+		return (endNode.coordinate - currNode.coordinate).magnitude;
 	}
 	#endregion
 }

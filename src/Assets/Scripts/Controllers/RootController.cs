@@ -709,9 +709,11 @@ public class RootController : MonoBehaviour
 			missionsDoubleReward.SetActive(true);	
 		}
 		
-		AnalyticsManager.LogEvent("MissionSetStarted", new Dictionary<string, string>{
-			{"SetId", MissionFactory.GetCurrentMissionSet().setId.ToString()}
-		});
+		if (MissionFactory.GetCurrentMissionSet() != null) {
+			AnalyticsManager.LogEvent("MissionSetStarted", new Dictionary<string, string>{
+				{"SetId", MissionFactory.GetCurrentMissionSet().setId.ToString()}
+			});
+		}
 		
 		UpdateUI();
 	}
@@ -889,6 +891,8 @@ public class RootController : MonoBehaviour
 	{
 		if (Singleton<GameManager>.Instance.model.gems < GameSettings.continueCost[Singleton<GameManager>.Instance.numContinues]) {
 			continueGemButton.interactable = false;
+		} else {
+			continueGemButton.interactable = true;
 		}
 
 

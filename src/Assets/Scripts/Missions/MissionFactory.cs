@@ -257,12 +257,18 @@ public static class MissionFactory {
 
 	public static void Subscribe(MainPlayerController player) {
 		_missionSet = null;
+		if (missionSet == null) {
+			return;
+		}
 		missionSet.Subscribe (player);
 		missionSet.onMissionComplete += OnMissionComplete;
 		missionSet.onComplete 		+= OnMissionSetComplete;
 	}
 
 	public static void Unsubscribe(MainPlayerController player) {
+		if (missionSet == null) {
+			return;
+		}
 		missionSet.onMissionComplete -= OnMissionComplete;
 		missionSet.onComplete 		-= OnMissionSetComplete;
 		missionSet.Unsubscribe (player);

@@ -60,7 +60,7 @@ public class MissionSet {
 	public string userModelKey { get { return Model<MissionSetUserModel>.kModelKey + "." + setId; } }
 
 	public int Claim() {
-		if (completed) { 
+		if (completed && !rewardCollected) { 
 			rewardCollected = true;
 			SaveUserModel ();
 			return reward;

@@ -81,6 +81,7 @@ public abstract class Model<T> : Model where T : Model, new()
 			return new T ();
 		}
 
+		(model as Model<T>)._modelKey = key;
 		model.PostLoad ();
 
 		return model;
@@ -88,6 +89,6 @@ public abstract class Model<T> : Model where T : Model, new()
 
 	public static T Load (JsonConverter converter)
 	{
-		return Load (converter: converter);
+		return Load (false, null, converter);
 	}
 }

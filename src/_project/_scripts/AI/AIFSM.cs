@@ -185,7 +185,7 @@ public class AIFSM : FiniteStateMachineBehaviour<AIFSM.States>
             {
                 if (trailresult.hitDistance < headresult.hitDistance)
                 {
-                    if (playerController.shouldAttack)
+                    if (trail != playerController.trailController && playerController.shouldAttack)
                     {
                         inputController.UpdateNextPosition(trailresult.hit.point);
                         ChangeState(States.OutsideAttack);
@@ -236,7 +236,7 @@ public class AIFSM : FiniteStateMachineBehaviour<AIFSM.States>
             {
                 if (trailresult.hitDistance < headresult.hitDistance)
                 {
-                    if (trailresult.hitDistance < inputController.distanceToNextPosition)
+                    if (trail != playerController.trailController && trailresult.hitDistance < inputController.distanceToNextPosition)
                         inputController.UpdateNextPosition(trailresult.hit.point);
                 }
             },

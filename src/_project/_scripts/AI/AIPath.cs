@@ -43,7 +43,7 @@ public class AIPath
             if (_index < 0)
                 _index = 0;
             else if (_index >= positions.Count)
-                _index = positions.Count - 1;
+                _index = Mathf.Max(positions.Count - 1, 0);
             return _index;
         }
     }

@@ -107,7 +107,8 @@ public class SensorController : MonoBehaviour
 
         if (trailRayHists.Count == 0 && headRayHists.Count == 0)
         {
-            noTrailnorHeadAction();
+            if (noTrailnorHeadAction != null)
+                noTrailnorHeadAction();
             return;
         }
 

@@ -274,6 +274,8 @@ namespace Gamelogic.Grids.Hexario
 
 			if (forceUpdate || updateType == UpdateType.InEditorOnceOnUpdatePresentationPress)
 			{
+				cellPoolingQueue = new Queue<TileCell>();
+				activeCells = new LookupTable<TPoint, TileCell>();
 				InitGrid();
 				InitGridModelMap();
 				SetupGrid();
