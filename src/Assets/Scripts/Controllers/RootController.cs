@@ -709,9 +709,10 @@ public class RootController : MonoBehaviour
 			missionsDoubleReward.SetActive(true);	
 		}
 		
-		if (MissionFactory.GetCurrentMissionSet() != null) {
+		var nextMissionSet = MissionFactory.GetCurrentMissionSet();
+		if (nextMissionSet != null) {
 			AnalyticsManager.LogEvent("MissionSetStarted", new Dictionary<string, string>{
-				{"SetId", MissionFactory.GetCurrentMissionSet().setId.ToString()}
+				{"SetId", nextMissionSet.setId.ToString()}
 			});
 		}
 		
