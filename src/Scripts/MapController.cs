@@ -18,9 +18,7 @@ public class MapController : HexarioGridBehaviour<PointyHexPoint>
         {
             if (_worldPerHexUnit < 0)
             {
-                var mapPoint1 = new PointyHexPoint(0, 0);
-                var mapPoint2 = new PointyHexPoint(1, 0);
-                _worldPerHexUnit = Vector3.Distance(Map[mapPoint1], Map[mapPoint2]);
+                _worldPerHexUnit = Vector3.Distance(Map[PointyHexPoint.Zero], Map[PointyHexPoint.East]);
             }
             return _worldPerHexUnit;
         }
@@ -185,9 +183,9 @@ public class MapController : HexarioGridBehaviour<PointyHexPoint>
 
         CustomDebug.Log("originalTotalAvailablePoints: " + originalTotalAvailablePoints);
 
-        var newPoint = Map[new PointyHexPoint(GridBuilder.Size - 1, 0)];
+        var cornerPosition = Map[new PointyHexPoint(GridBuilder.Size - 1, 0)];
 
-        mapBounds = new Bounds(Vector3.zero, new Vector3(newPoint.x, newPoint.x));
+        mapBounds = new Bounds(Vector3.zero, new Vector3(cornerPosition.x, cornerPosition.x));
     }
 
     #endregion
@@ -197,10 +195,10 @@ public class MapController : HexarioGridBehaviour<PointyHexPoint>
     private PointyHexPoint FindFirstMapEdgePoint()
     {
         var newMapPoint = GridModel.RandomOne();
-        var edge = new PointyHexPoint(0, 1);
+        var step = PointyHexPoint.NorthEast;
         while (!newMapPoint.GetNeighbors().Any(p => !GridModel.Contains(p)))
         {
-            newMapPoint += edge;
+            newMapPoint += step;
         }
 
         return newMapPoint;

@@ -72,7 +72,7 @@ public class MapEdgesController : MonoBehaviour
 
         foreach (var point in mapEdges)
         {
-            var newEdge = Instantiate(mapEdgePrefab, transform) as GameObject;
+            var newEdge = Instantiate(mapEdgePrefab, transform);
 
             var mapEdgeInstance = newEdge.GetComponent<MapEdge>();
 

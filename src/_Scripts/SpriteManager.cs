@@ -33,10 +33,10 @@ public class SpriteManager : Singleton<SpriteManager> {
             CustomDebug.Log("Loading from spritesheet: " + sprites[i].name);
 
             // 'skin_'
-            if (sprites[i].name.StartsWith("skin_") || sprites[i].name.Contains("defaultSkin")) {
+            if (sprites[i].name.StartsWith("skin_") || sprites[i].name.Contains(DEFAULT_SKIN_NAME)) {
                 skins.Add(sprites[i].name, sprites[i]);
                 // 'base_'
-            } else if (sprites[i].name.StartsWith("base_") || sprites[i].name.Contains("defaultBase")) {
+            } else if (sprites[i].name.StartsWith("base_") || sprites[i].name.Contains(DEFAULT_BASE_NAME)) {
                 bases.Add(sprites[i].name, sprites[i]);
             }
         }

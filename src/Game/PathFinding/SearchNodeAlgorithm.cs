@@ -19,9 +19,9 @@ public static class SearchNodeAlgorithm
         T start = model.startNode;
         T end = model.endNode;
 
-        BinaryHeap<T> forwardOpen = new BinaryHeap<T>(new SearchNodeForwardComparar<T>()) { start };
+        BinaryHeap<T> forwardOpen = new BinaryHeap<T>(new SearchNodeForwardComparer<T>()) { start };
         HashSet<T> forwardClosed = new HashSet<T>();
-        BinaryHeap<T> backwardOpen = new BinaryHeap<T>(new SearchNodeBackwardComparar<T>()) { end };
+        BinaryHeap<T> backwardOpen = new BinaryHeap<T>(new SearchNodeBackwardComparer<T>()) { end };
         HashSet<T> backwardClosed = new HashSet<T>();
         IEnumerable<T> path = new T[0];
 

@@ -80,8 +80,7 @@ public static class TileCellExtension
         {
             return null;
         }
-        SpriteCell spriteCell = cell as SpriteCell;
-        ApplyModel(spriteCell, model);
+        ApplyModel(cell as SpriteCell, model);
         return cell;
     }
 

@@ -4,18 +4,17 @@ public static class AdEventConst {
 	public static readonly Dictionary<AdEventType, string> placementData;
 
 	static AdEventConst() {
-		var temp = new Dictionary<AdEventType, string>();
-		temp.Add(AdEventType.Default, "default");
-		temp.Add(AdEventType.StartBigger, "default");
-		temp.Add(AdEventType.DailyTime, "default");
-		temp.Add(AdEventType.DailyDouble, "default");
-		temp.Add(AdEventType.EndDouble, "default");
-		temp.Add(AdEventType.MissionDouble, "default");
-		temp.Add(AdEventType.EndContinue, "default");
-		placementData = temp;
+		placementData = new Dictionary<AdEventType, string>();
+		placementData.Add(AdEventType.Default, "default");
+		placementData.Add(AdEventType.StartBigger, "default");
+		placementData.Add(AdEventType.DailyTime, "default");
+		placementData.Add(AdEventType.DailyDouble, "default");
+		placementData.Add(AdEventType.EndDouble, "default");
+		placementData.Add(AdEventType.MissionDouble, "default");
+		placementData.Add(AdEventType.EndContinue, "default");
 	}
 	
-	public static string PlacementForType(AdEventType placement) {
-		return placementData[placement];
+	public static string PlacementForType(AdEventType adEvent) {
+		return placementData[adEvent];
 	}
 }

@@ -273,7 +273,7 @@ public class MainPlayerController : PlayerController {
     {
       GameManager.Instance.lastGameMessage = string.Format(GameManager.Instance.lastGameStatusString, killedByPlayer.playerName);
     }
-    base.KillByEmp();
+    base.OnKilled();
     homebase.onIncrease -= OnHomebaseIncrease;
   }
 
@@ -296,7 +296,7 @@ public class MainPlayerController : PlayerController {
     }
   }
 
-  protected override void KillByEmp()
+  protected override void OnKilled()
   {
     InControl.TouchManager.Instance.controlsEnabled = false;
     InControl.TouchManager.Instance.enableControlsOnTouch = false;

@@ -843,12 +843,12 @@ public class RootController : MonoBehaviour
 		}
 		
 		// player
-		var po = orderedPlayers.Where(po2 => po2.player.isMainPlayer).FirstOrDefault();
+		var mainEntry = orderedPlayers.Where(entry => entry.player.isMainPlayer).FirstOrDefault();
 		
-		if (po != null)
+		if (mainEntry != null)
 		{
-			po.player.leaderboardPlace = po.index + 1;
-			playerRank.text = "#" + (po.index + 1) + " of " + orderedPlayers.Length;
+			mainEntry.player.leaderboardPlace = mainEntry.index + 1;
+			playerRank.text = "#" + (mainEntry.index + 1) + " of " + orderedPlayers.Length;
 		}
 	}
 	

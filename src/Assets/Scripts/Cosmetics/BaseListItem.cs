@@ -72,22 +72,22 @@ public class BaseListItem : MonoBehaviour
 
 	public void Select()
 	{
-        if (GameManager.Instance.model.basesPurchased.Contains(base.name))
+        if (GameManager.Instance.model.basesPurchased.Contains(name))
         {
-            customizationController.SelectBase(base.name);
+            customizationController.SelectBase(name);
         }
         else if (GameManager.Instance.model.coins >= basePrice)
         {
             new Alert(string.Empty, "Do you want to buy this base for " + basePrice + " coins?").SetPositiveButton("Yes, Buy", () =>
             {
-                GameManager.Instance.SpendCoins(basePrice, "base", base.name);
-                GameManager.Instance.model.basesPurchased.Add(base.name);
+                GameManager.Instance.SpendCoins(basePrice, "base", name);
+                GameManager.Instance.model.basesPurchased.Add(name);
 
                 this.isUnlocked = true;
 
                 GameManager.Instance.Save();
                 GameManager.Instance.UpdateUI();
-                customizationController.SelectBase(base.name);
+                customizationController.SelectBase(name);
             })
             .SetNegativeButton("No Thanks", () =>
             {

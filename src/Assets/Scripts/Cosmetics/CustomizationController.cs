@@ -149,7 +149,7 @@ public class CustomizationController : MonoBehaviour
 			if (images.ContainsKey(skinData.name))
 			{
 				// Instantiate skin object under skin root
-				var go = (GameObject)Instantiate(skinPrefab);
+				var go = Instantiate(skinPrefab);
 				go.name = skinData.name;
 				
 				var skin = go.GetComponent<SkinListItem>();
@@ -247,7 +247,7 @@ public class CustomizationController : MonoBehaviour
 			if (images.ContainsKey(baseData.name))
 			{
 				// Instantiate base object under base root
-				var go = (GameObject)Instantiate(basePrefab);
+				var go = Instantiate(basePrefab);
 				go.name = baseData.name;
 				
 				var _base = go.GetComponent<BaseListItem>();

@@ -129,16 +129,15 @@ public class ShareManager : Singleton<ShareManager>
 
 	public void NativeShare(string subject, string message, Texture2D texture = null)
 	{
-		string imageDir = string.Empty;
-		imageDir = Application.persistentDataPath + "/shareimage.png";
+		string imagePath = Application.persistentDataPath + "/shareimage.png";
 
 		if (texture != null)
 		{
-			File.WriteAllBytes (imageDir, texture.EncodeToPNG ());
+			File.WriteAllBytes (imagePath, texture.EncodeToPNG ());
 
 		} else
 		{
-			File.WriteAllBytes (imageDir, defaultShareImage.texture.EncodeToPNG ());
+			File.WriteAllBytes (imagePath, defaultShareImage.texture.EncodeToPNG ());
 		}
 
 		//Create intent for action send
@@ -148,7 +147,7 @@ public class ShareManager : Singleton<ShareManager>
 
 		//create image URI to add to intent
 		AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
-		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject> ("parse", "file://" + imageDir);;
+		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject> ("parse", "file://" + imagePath);
 
 		//add data to the intent
 		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), uriObject);

@@ -424,10 +424,10 @@ public abstract class PlayerController : MonoBehaviour {
 	void KillBy(PlayerController killedByPlayer, PlayerStatusType killedByStatus) {
 		status = killedByStatus;
 		this.killedByPlayer = killedByPlayer;
-		KillByEmp ();
+		OnKilled ();
 	}
 
-	protected virtual void KillByEmp() {
+	protected virtual void OnKilled() {
 		inputController.Terminate(status);
 		fsm.ChangeState(PlayerFSM.States.Terminated);
 	}

@@ -46,14 +46,14 @@ public class PlayerPoolController : MonoBehaviour {
 		colorPool.Shuffle();
 
 		var rouletteList = AIDataConst.attack.CreateRouletteList(100);
-		int aiAttackTypeIndex = 0;
+		int colorIndex = 0;
 		
 		for (var i = 0; i < GameSettings.numAIPlayers; ++i) {
 			var player = AddAIPlayer();
 			
 			player.attackType = rouletteList.RandomOne();
-			player.playerColorType = colorPool[aiAttackTypeIndex];
-			aiAttackTypeIndex = (aiAttackTypeIndex + 1) % colorPool.Count;
+			player.playerColorType = colorPool[colorIndex];
+			colorIndex = (colorIndex + 1) % colorPool.Count;
 			player.SetRandomStats (true);
 			
 			_aiPlayers.Add(player);
@@ -85,8 +85,7 @@ public class PlayerPoolController : MonoBehaviour {
 		}
 
 		var aip = player as AIPlayerController;
-		var t = aip.gameObject.transform;
-		PoolManager.Pools["PlayerPool"].Despawn (t);
+		PoolManager.Pools["PlayerPool"].Despawn (aip.gameObject.transform);
 		_aiPlayers.Remove (aip);
 
 		if (spawnCount < GameSettings.maxAIPlayers &&

@@ -44,8 +44,8 @@ public class SensorController : MonoBehaviour
 
     public void CastRaysMapEdgeNotHit(System.Action mapEdgeNotHitAction)
     {
-        Ray2D dayRay = new Ray2D(headController.OutsideAt(playerController.currentDirection), playerController.currentDirection);
-        Raycast2DResult result = dayRay.Raycast(sensorDistance, sensorLayerMask);
+        Ray2D forwardRay = new Ray2D(headController.OutsideAt(playerController.currentDirection), playerController.currentDirection);
+        Raycast2DResult result = forwardRay.Raycast(sensorDistance, sensorLayerMask);
         if (result == null)
         {
             mapEdgeNotHitAction();
@@ -62,27 +62,27 @@ public class SensorController : MonoBehaviour
                          System.Action<Raycast2DResult, TrailController, Raycast2DResult, HeadController> trailHeadAction,
                          System.Action noTrailnorHeadAction = null)
     {
-        List<Raycast2DResult> trailRayHists = new List<Raycast2DResult>();
-        List<Raycast2DResult> headRayHists = new List<Raycast2DResult>();
+        List<Raycast2DResult> trailRayHits = new List<Raycast2DResult>();
+        List<Raycast2DResult> headRayHits = new List<Raycast2DResult>();
 
         if (mapEdgeAction != null)
         {
-            Ray2D dayRay = new Ray2D(headController.OutsideAt(playerController.currentDirection), playerController.currentDirection);
-            var dayResult = dayRay.Raycast(sensorDistance, sensorLayerMask);
-            if (dayResult != null)
+            Ray2D forwardRay = new Ray2D(headController.OutsideAt(playerController.currentDirection), playerController.currentDirection);
+            var forwardResult = forwardRay.Raycast(sensorDistance, sensorLayerMask);
+            if (forwardResult != null)
             {
-                if (dayResult.hit.collider.tag == "MapEdge")
+                if (forwardResult.hit.collider.tag == "MapEdge")
                 {
-                    MapEdge mapEdge = dayResult.hit.collider.GetComponent<MapEdge>();
-                    mapEdgeAction(dayResult, mapEdge);
+                    MapEdge mapEdge = forwardResult.hit.collider.GetComponent<MapEdge>();
+                    mapEdgeAction(forwardResult, mapEdge);
                 }
-                else if (dayResult.hit.collider.tag == "Trail")
+                else if (forwardResult.hit.collider.tag == "Trail")
                 {
-                    trailRayHists.Add(dayResult);
+                    trailRayHits.Add(forwardResult);
                 }
-                else if (dayResult.hit.collider.tag == "Head")
+                else if (forwardResult.hit.collider.tag == "Head")
                 {
-                    headRayHists.Add(dayResult);
+                    headRayHits.Add(forwardResult);
                 }
             }
         }
@@ -97,27 +97,27 @@ public class SensorController : MonoBehaviour
             }
             else if (result.hit.collider.tag == "Trail")
             {
-                trailRayHists.Add(result);
+                trailRayHits.Add(result);
             }
             else if (result.hit.collider.tag == "Head")
             {
-                headRayHists.Add(result);
+                headRayHits.Add(result);
             }
         }
 
-        if (trailRayHists.Count == 0 && headRayHists.Count == 0)
+        if (trailRayHits.Count == 0 && headRayHits.Count == 0)
         {
             if (noTrailnorHeadAction != null)
                 noTrailnorHeadAction();
             return;
         }
 
-        Raycast2DResult trailResult = trailRayHists.OrderBy(result => result.hitDistance).FirstOrDefault();
+        Raycast2DResult trailResult = trailRayHits.OrderBy(result => result.hitDistance).FirstOrDefault();
         TrailController trail = null;
         if (trailResult != null)
             trail = trailResult.hit.collider.GetComponent<TrailController>();
 
-        Raycast2DResult headResult = headRayHists.OrderBy(result => result.hitDistance).FirstOrDefault();
+        Raycast2DResult headResult = headRayHits.OrderBy(result => result.hitDistance).FirstOrDefault();
 
         HeadController head = null;
         if (headResult != null)

@@ -400,18 +400,18 @@ namespace Gamelogic.Grids.Hexario
 		{
 			var newPoints = UpdateViewportPoints(camera, viewportBuffer);
 
-			var data1 = new HashSet<TPoint>(activeCells.ReservedKeys);
-			data1.ExceptWith(renderPoints);
+			var pointsOutsideRender = new HashSet<TPoint>(activeCells.ReservedKeys);
+			pointsOutsideRender.ExceptWith(renderPoints);
 
-			foreach (var point in data1)
+			foreach (var point in pointsOutsideRender)
 			{
 				activeCells.Lookup(point).ApplyModel(null);
 			}
 
-			var data2 = new HashSet<TPoint>(activeCells.ReservedKeys);
-			data2.IntersectWith(renderPoints);
+			var pointsInsideRender = new HashSet<TPoint>(activeCells.ReservedKeys);
+			pointsInsideRender.IntersectWith(renderPoints);
 
-			foreach (var point in data2)
+			foreach (var point in pointsInsideRender)
 			{
 				activeCells.Lookup(point).ApplyClearModel(GridModel[point]);
 			}

@@ -102,7 +102,7 @@ public class PointyHexPointSearchNode : SearchNode<PointyHexPointSearchNode>
 	}
 }
 
-public class SearchNodeForwardComparar<T> : IComparer<T> where T : SearchNode<T>
+public class SearchNodeForwardComparer<T> : IComparer<T> where T : SearchNode<T>
 {
 	public int Compare(T node1, T node2)
 	{
@@ -110,7 +110,7 @@ public class SearchNodeForwardComparar<T> : IComparer<T> where T : SearchNode<T>
 	}
 }
 
-public class SearchNodeBackwardComparar<T> : IComparer<T> where T : SearchNode<T>
+public class SearchNodeBackwardComparer<T> : IComparer<T> where T : SearchNode<T>
 {
 	public int Compare(T node1, T node2)
 	{
